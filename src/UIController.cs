@@ -461,7 +461,7 @@ public class UIController : MonoBehaviour
         // The score is rounded down to a multiple of 5 before logging, so 17 is logged as "15".
         // This groups the analytics values into buckets.
         int score = GameManager.Instance.Score - (GameManager.Instance.Score % 5);
-        Analytics.instance.LogEvent("Ads", "Continue", score.ToString());
+        Analytics.instance.LogEvent("Ads", "Continue", score.ToString(), 1);
         AdsController.instance.ShowUnityAds(true);
         // This silences the countdown tick sound while the ad plays. ShowCountdownUnpause clears
         // the flag again.
@@ -474,7 +474,7 @@ public class UIController : MonoBehaviour
         // This uses the same rounding down to a multiple of 5 as Continue, so skip and continue
         // events fall into matching buckets.
         int score = (GameManager.Instance.Score - GameManager.Instance.Score % 5);
-        Analytics.instance.LogEvent("Ads", "Skip", score.ToString());
+        Analytics.instance.LogEvent("Ads", "Skip", score.ToString(), 1);
         GameManager.Instance.GameOver();
         AudioManager.instance.PlaySoundEffectString("ButtonPress");
     }

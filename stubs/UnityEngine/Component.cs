@@ -1,0 +1,36 @@
+// Stand-in for Unity's Component and Behaviour: a part of a GameObject.
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		public GameObject gameObject { get; internal set; }
+
+		public Transform transform {
+			get { return gameObject.transform; }
+		}
+
+		public override string name {
+			get { return gameObject.name; }
+			set { gameObject.name = value; }
+		}
+
+		public string tag {
+			get { return gameObject.tag; }
+		}
+
+		public T GetComponent<T> () where T : Component
+		{
+			return gameObject.GetComponent<T> ();
+		}
+
+		public T[] GetComponentsInChildren<T> () where T : Component
+		{
+			return gameObject.GetComponentsInChildren<T> ();
+		}
+	}
+
+	public class Behaviour : Component
+	{
+		public bool enabled = true;
+	}
+}

@@ -1,0 +1,23 @@
+// Stand-in for Unity's UnityEvent: the listeners of a button's click.
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction ();
+
+	public class UnityEvent
+	{
+		readonly List<UnityAction> listeners = new List<UnityAction> ();
+
+		public void AddListener (UnityAction call)
+		{
+			listeners.Add (call);
+		}
+
+		public void Invoke ()
+		{
+			foreach (UnityAction call in listeners)
+				call ();
+		}
+	}
+}
