@@ -128,8 +128,7 @@ public class AdsController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Loads once at start; after it is shown nothing requests a new one, so later calls to
-	/// ShowAdMobInterstitial find it not loaded.
+	/// Loads at start and again after each ShowAdMobInterstitial, so the next one is ready.
 	/// </summary>
 	private void RequestInterstitial()
 	{
@@ -147,6 +146,7 @@ public class AdsController : MonoBehaviour
 	{
 		if(interstitial.IsLoaded())
 			interstitial.Show();
+		RequestInterstitial();
 	}
 
 }

@@ -370,7 +370,11 @@ public class GameManager : MonoBehaviour
 		if (!countingMoney) { //Count all
 			int n = PlayerPrefs.GetInt ("TotalDiamonds");
 			n += matchDiamondsFeedback;
-			n += MatchDiamondsFeedBack;
+			// The double bonus is added only where the count would still have paid it.
+			if (PlayerPrefs.GetInt ("DoubleDiamondsPower") > 0 && !alreadyDouble) {
+				n += MatchDiamondsFeedBack;
+				alreadyDouble = true;
+			}
 
 			matchDiamondsFeedback = 0;
 

@@ -395,14 +395,15 @@ public class QueueController : MonoBehaviour
     }
 
     /// <summary>
-    /// Waits 1.5 s so the fall or jump can be seen before the countdown. This round's timePlayed is
-    /// added to the stored total.
+    /// Waits 1.5 s so the fall or jump can be seen before the countdown. The time played since the
+    /// last death is added to the stored total.
     /// </summary>
     private IEnumerator WaitToGameOver()
     {
         GameManager.Instance.BeforeStartCountDown();
         yield return new WaitForSeconds(1.5f);
         PlayerPrefs.SetFloat("TimePlayed", PlayerPrefs.GetFloat("TimePlayed") + timePlayed);
+        timePlayed = 0;
         GameManager.Instance.StartCountdown();
     }
 

@@ -328,15 +328,16 @@ public class SocialController : MonoBehaviour {
 		// the reload finishes.
 		if (loadedAchievements != null) {
 			// The theme with the same number is reported only once both character n and background
-			// n are completed.
-			if (loadedAchievements.Exists (p => p.id == backgroundAchievs [characterNumber] && p.completed == true)) {
+			// n are completed; characters past the last background have no theme.
+			if (characterNumber < backgroundAchievs.Length && loadedAchievements.Exists (p => p.id == backgroundAchievs [characterNumber] && p.completed == true)) {
 				UnlockThemeAchievement (characterNumber);
 			}
 		}
 	}
 
 	public void UnlockBackgroundAchievement( int backgroundNumber ) {
-		if (!Social.localUser.authenticated) {
+		// Backgrounds past the achievement list have no achievement.
+		if (!Social.localUser.authenticated || backgroundNumber >= androidBackgroundAchievements.Length) {
 			return;
 		}
 		string [] charAchievs = new string[7];

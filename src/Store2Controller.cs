@@ -301,7 +301,7 @@ public class Store2Controller : MonoBehaviour
                 {
                     ui.UpgradePrice.text = IcePowerPrices[itemIcePrice].ToString();
 
-                    if (IcePowerPrices[tempIce] > PlayerPrefs.GetInt("TotalDiamonds") || PlayerPrefs.GetInt("IcePowerLevel") > 3)
+                    if (IcePowerPrices[itemIcePrice] > PlayerPrefs.GetInt("TotalDiamonds") || PlayerPrefs.GetInt("IcePowerLevel") > 3)
                     {
                         ui.BuyButtonUpgrade.interactable = false;
                         ui.BuyButtonUpgrade.gameObject.GetComponent<Image>().material = grayScaleMaterial;
@@ -373,7 +373,7 @@ public class Store2Controller : MonoBehaviour
                 {
                     ui.UpgradePrice.text = SheepPowerPrices[itemSheepPrice].ToString();
 
-                    if (SheepPowerPrices[tempSheep] > PlayerPrefs.GetInt("TotalDiamonds") || PlayerPrefs.GetInt("SheepPowerLevel") > 3)
+                    if (SheepPowerPrices[itemSheepPrice] > PlayerPrefs.GetInt("TotalDiamonds") || PlayerPrefs.GetInt("SheepPowerLevel") > 3)
                     {
                         ui.BuyButtonUpgrade.interactable = false;
                         ui.BuyButtonUpgrade.gameObject.GetComponent<Image>().material = grayScaleMaterial;

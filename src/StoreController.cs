@@ -642,14 +642,13 @@ public class StoreController : MonoBehaviour
 		Analytics.instance.LogScreen ("Gameplay");
 
 		// An unowned selection is not saved. The previously saved character is kept, and the same
-		// applies to the background.
+		// applies to a background that is not unlocked.
 		if(PlayerPrefs.GetInt("Character" + selCharacter) > 0) 
 		{
 			PlayerPrefs.SetInt("SelectedCharacter", selCharacter);
 			lastPlayableCharacter = selCharacter;
 		}
-			// The background is saved based on its score threshold, not its unlocked flag.
-			if(PlayerPrefs.GetInt("MaxScore") >= backgroundUnlockPoints[selBackground]) 
+			if(PlayerPrefs.GetInt("BackgroundUnlocked" + selBackground) > 0) 
 		{
 			PlayerPrefs.SetInt("SelectedBackground", selBackground);
 			lastPlayableBackground = selBackground;

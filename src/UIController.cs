@@ -937,12 +937,8 @@ public class UIController : MonoBehaviour
 
     private void CheckPowerBar()
     {
-        // The power bar is hidden when neither power has a level above zero. Nothing here turns it
-        // back on.
-        if (PlayerPrefs.GetInt("IcePowerLevel", 0) <= 0 && PlayerPrefs.GetInt("SheepPowerLevel", 0) <= 0)
-        {
-            PowerSlider.gameObject.SetActive(false);
-        }
+        // The power bar shows only when either power has a level above zero.
+        PowerSlider.gameObject.SetActive(PlayerPrefs.GetInt("IcePowerLevel", 0) > 0 || PlayerPrefs.GetInt("SheepPowerLevel", 0) > 0);
     }
 
     public void StartIcePower()

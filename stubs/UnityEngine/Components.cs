@@ -136,8 +136,13 @@ namespace UnityEngine
 
 	public class CanvasGroup : Component
 	{
-		public float alpha = 1;
+		float opacity = 1;
 		public bool blocksRaycasts = true;
 		public bool interactable = true;
+
+		public float alpha {
+			get { return opacity; }
+			set { opacity = System.Math.Clamp (value, 0, 1); }
+		}
 	}
 }

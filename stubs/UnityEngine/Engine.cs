@@ -112,8 +112,8 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Runs one frame; input, when given, is handled before the scripts' Update, as the event
-		/// system does.
+		/// Runs one frame; a button's click, when given, comes after the scripts' Update, as on the
+		/// finger's release.
 		/// </summary>
 		public static void Frame (Action input = null)
 		{
@@ -146,12 +146,12 @@ namespace UnityEngine
 					Send (mb, "Start");
 				}
 
-			if (input != null)
-				Safe (input);
-
 			foreach (MonoBehaviour mb in behaviours)
 				if (Live (mb) && mb.started)
 					Send (mb, "Update");
+
+			if (input != null)
+				Safe (input);
 
 			for (int i = 0; i < invokeNames.Count; i++) {
 				MonoBehaviour owner = invokeNames [i].Key;
