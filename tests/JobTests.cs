@@ -284,7 +284,7 @@ public class JobTests : GameTest
 		Assert.Equal (1, Host.Find ("DailyRewards").GetComponent<CanvasGroup> ().alpha);
 		Assert.True (Shown ("Day 1"));
 		Click ("Claim");
-		Assert.False (Host.Look ().Contains ("Day 1"));
+		Assert.DoesNotContain ("Day 1", Host.Look ());
 		Wait (0.9f);
 		Assert.Equal (0, Get ("TotalDiamonds"));
 		Wait (0.2f);
@@ -400,9 +400,9 @@ public class JobTests : GameTest
 		Menu (() => Set ("SheepPowerLevel", 1));
 		Click ("Claim");
 		Wait (0.4f);
-		Assert.NotEmpty (Engine.Objects.Where (o => o.name == "LittleDiamond(Clone)"));
+		Assert.Contains (Engine.Objects, o => o.name == "LittleDiamond(Clone)");
 		Wait (1);
-		Assert.Empty (Engine.Objects.Where (o => o.name == "LittleDiamond(Clone)"));
+		Assert.DoesNotContain (Engine.Objects, o => o.name == "LittleDiamond(Clone)");
 		StartRound ();
 		Assert.Equal ("UI", Ui.ScoreMesh.GetComponent<MeshRenderer> ().sortingLayerName);
 		Vector3 start = Front.transform.position;
