@@ -134,12 +134,14 @@ public class JobTests : GameTest
 		Click ("Pause");
 		Assert.Equal (GameState.Paused, Game.State);
 		Assert.Equal (0, Time.timeScale);
+		Assert.False (Host.Find ("InGame").GetComponent<AudioSource> ().isPlaying);
 		float time = Timer.instance.currentTime;
 		Wait (1);
 		Assert.Equal (time, Timer.instance.currentTime);
 		Click ("Resume");
 		Assert.Equal (GameState.InGame, Game.State);
 		Assert.Equal (3, Time.timeScale);
+		Assert.True (Host.Find ("InGame").GetComponent<AudioSource> ().isPlaying);
 		Host.Back ();
 		Assert.Equal (GameState.Paused, Game.State);
 		Host.Back ();
@@ -197,7 +199,7 @@ public class JobTests : GameTest
 		Assert.Contains ("StorePlay: GrayScale, button (disabled)", Host.Look ());
 		Click ("BackgroundLeft");
 		Assert.Equal ("ENEMY: SHIP MONSTER", Ui.BackgroundUnlockText.text);
-		Assert.False (Shown ("ShipGrade") && Shown ("CastleTower"));
+		Assert.True (Shown ("ShipGrade") && !Shown ("CastleTower"));
 		StartRound ("StorePlay");
 		Assert.Equal (1, Get ("SelectedCharacter"));
 		Assert.Equal ("Background 1", Queue.Renderer.sprite.name);
@@ -409,6 +411,12 @@ public class JobTests : GameTest
 		Pick ();
 		Wait (0.2f);
 		Assert.NotEqual (start, Front.transform.position);
+		CharacterController pushed = Front;
+		Pick ();
+		Wait (0.9f);
+		Assert.True (pushed != null);
+		Wait (0.2f);
+		Assert.True (pushed == null);
 		while (Game.State == GameState.InGame)
 			Pick ();
 		Wait (1.8f);

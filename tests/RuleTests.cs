@@ -123,6 +123,9 @@ public class RuleTests : GameTest
 		Die (9);
 		Wait (3);
 		Assert.Equal (2, Get ("TotalDiamonds"));
+		Click ("GameOverStore");
+		Assert.Equal (GameState.Store, Game.State);
+		Assert.True (Shown ("StoreMenu") && !Shown ("GameOverMenu"));
 	}
 
 	[Fact]
@@ -190,6 +193,8 @@ public class RuleTests : GameTest
 		Assert.False (Host.Click ("Buy"));
 		Assert.Equal (40, Get ("TotalDiamonds"));
 		Assert.Equal (0, Get ("Character1"));
+		Host.Back ();
+		Assert.Equal ("Character 0", StoreController.instance.character.sprite.name);
 	}
 
 	[Fact]

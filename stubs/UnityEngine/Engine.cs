@@ -165,11 +165,11 @@ namespace UnityEngine
 			}
 
 			foreach (Coroutine r in routines.ToArray ())
-				if (r.frame < frame && Ready (r))
+				if (r.frame < frame && Alive (r) && Ready (r))
 					Resume (r);
 
 			foreach (Coroutine r in routines.ToArray ())
-				if (r.wait is WaitForEndOfFrame)
+				if (r.wait is WaitForEndOfFrame && Alive (r))
 					Resume (r);
 
 			Object[] gone = doomed.ToArray ();
@@ -191,12 +191,19 @@ namespace UnityEngine
 			return mb && mb.enabled && mb.gameObject.activeInHierarchy;
 		}
 
+		/// <summary>
+		/// A coroutine stops for good when its object is destroyed or deactivated.
+		/// </summary>
+		static bool Alive (Coroutine r)
+		{
+			if (r.owner && r.owner.gameObject.activeInHierarchy)
+				return true;
+			routines.Remove (r);
+			return false;
+		}
+
 		static bool Ready (Coroutine r)
 		{
-			if (!r.owner || !r.owner.gameObject.activeInHierarchy) {
-				routines.Remove (r);
-				return false;
-			}
 			if (r.wait is WaitForSeconds)
 				return Time.time >= r.until;
 			if (r.wait is AsyncOperation op)
