@@ -257,6 +257,7 @@ public class RuleTests : GameTest
 			for (int i = 1; i < 15; i++)
 				Set ("Character" + i, 1);
 		});
+		Assert.Contains ("achievement CgkIp-mG4tsGEAIQBQ: 100", Log);
 		Assert.Contains ("achievement CgkIp-mG4tsGEAIQIw: 100", Log);
 		Assert.DoesNotContain ("CgkIp-mG4tsGEAIQJA", Log);
 		Assert.DoesNotContain ("CgkIp-mG4tsGEAIQDQ", Log);

@@ -8,7 +8,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component> ();
-		internal bool kept, asset;
+		internal bool kept;
 		internal bool active = true;
 
 		public string tag = "Untagged";
