@@ -31,8 +31,7 @@ namespace UnityEngine
 
 		internal static List<GameObject> world = new List<GameObject> ();
 		static readonly List<Coroutine> routines = new List<Coroutine> ();
-		static readonly List<KeyValuePair<MonoBehaviour, string>> invokeNames = new List<KeyValuePair<MonoBehaviour, string>> ();
-		static readonly List<float> invokeTimes = new List<float> ();
+		static readonly List<(MonoBehaviour owner, string method, float time)> invokes = new List<(MonoBehaviour, string, float)> ();
 		static readonly List<Action> replies = new List<Action> ();
 		static readonly List<Object> doomed = new List<Object> ();
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo> ();
@@ -49,8 +48,7 @@ namespace UnityEngine
 			foreach (GameObject go in world.ToArray ())
 				Kill (go);
 			routines.Clear ();
-			invokeNames.Clear ();
-			invokeTimes.Clear ();
+			invokes.Clear ();
 			replies.Clear ();
 			doomed.Clear ();
 			Errors.Clear ();
@@ -153,14 +151,12 @@ namespace UnityEngine
 			if (input != null)
 				Safe (input);
 
-			for (int i = 0; i < invokeNames.Count; i++) {
-				MonoBehaviour owner = invokeNames [i].Key;
-				if (!owner || invokeTimes [i] <= Time.time) {
-					string name = invokeNames [i].Value;
-					invokeNames.RemoveAt (i);
-					invokeTimes.RemoveAt (i--);
+			for (int i = 0; i < invokes.Count; i++) {
+				var (owner, method, time) = invokes [i];
+				if (!owner || time <= Time.time) {
+					invokes.RemoveAt (i--);
 					if (owner)
-						Send (owner, name);
+						Send (owner, method);
 				}
 			}
 
@@ -250,17 +246,12 @@ namespace UnityEngine
 
 		internal static void Invoke (MonoBehaviour owner, string methodName, float time)
 		{
-			invokeNames.Add (new KeyValuePair<MonoBehaviour, string> (owner, methodName));
-			invokeTimes.Add (Time.time + time);
+			invokes.Add ((owner, methodName, Time.time + time));
 		}
 
 		internal static void CancelInvoke (MonoBehaviour owner, string methodName)
 		{
-			for (int i = invokeNames.Count - 1; i >= 0; i--)
-				if (ReferenceEquals (invokeNames [i].Key, owner) && (methodName == null || invokeNames [i].Value == methodName)) {
-					invokeNames.RemoveAt (i);
-					invokeTimes.RemoveAt (i);
-				}
+			invokes.RemoveAll (i => ReferenceEquals (i.owner, owner) && (methodName == null || i.method == methodName));
 		}
 
 		/// <summary>
