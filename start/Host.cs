@@ -44,7 +44,7 @@ public static class Host
 			Wait (seconds);
 		else if (verb == "look")
 			Console.Write (Look ());
-		else if (verb != "" && !verb.StartsWith ("#"))
+		else if (verb != "")
 			Console.WriteLine ("Commands: tap left|right, click NAME, back, wait SECONDS, look");
 	}
 

@@ -9,8 +9,7 @@ public class iTween : MonoBehaviour
 	public enum EaseType
 	{
 		easeOutExpo,
-		easeInCirc,
-		linear
+		easeInCirc
 	}
 
 	Vector3 from, to;
@@ -42,7 +41,7 @@ public class iTween : MonoBehaviour
 	{
 		elapsed += Time.deltaTime;
 		float t = duration > 0 ? Math.Min (elapsed / duration, 1) : 1;
-		float eased = ease == EaseType.linear ? t : ease == EaseType.easeInCirc ? 1 - (float)Math.Sqrt (1 - t * t) : t >= 1 ? 1 : 1 - (float)Math.Pow (2, -10 * t);
+		float eased = ease == EaseType.easeInCirc ? 1 - (float)Math.Sqrt (1 - t * t) : t >= 1 ? 1 : 1 - (float)Math.Pow (2, -10 * t);
 		transform.position = Vector3.Lerp (from, to, eased);
 		if (t >= 1) {
 			enabled = false;

@@ -1,7 +1,6 @@
 // Stand-in for Unity's built-in components: they keep the state that the scripts set and read;
 // nothing is drawn or heard. Sprite, Material and RuntimeAnimatorController are blank named
 // placeholders for the art.
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -32,7 +31,6 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public RuntimeAnimatorController runtimeAnimatorController;
-		readonly Dictionary<string, bool> bools = new Dictionary<string, bool> ();
 
 		/// <summary>
 		/// The last trigger set, for the host to see which animation plays.
@@ -46,7 +44,6 @@ namespace UnityEngine
 
 		public void SetBool (string name, bool value)
 		{
-			bools [name] = value;
 		}
 	}
 

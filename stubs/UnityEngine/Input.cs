@@ -4,11 +4,7 @@ namespace UnityEngine
 {
 	public enum TouchPhase
 	{
-		Began,
-		Moved,
-		Stationary,
-		Ended,
-		Canceled
+		Began
 	}
 
 	public enum KeyCode
