@@ -209,8 +209,8 @@ public static class Scenes
 		store.BuyAnimator = ui.BuyButtonObj.GetComponent<Animator> ();
 		ui.BuyButtonDiamonds = Btn ("BuyDiamonds", storeMenu, null);
 		ui.PlayButton = Btn ("StorePlay", storeMenu, ui.Play);
-		ui.CharacterPrice = Txt ("CharacterPrice", storeMenu);
-		ui.DiamondPackPrice = Txt ("DiamondPackPrice", storeMenu);
+		ui.CharacterPrice = Txt ("CharacterPrice", ui.BuyButtonObj.transform);
+		ui.DiamondPackPrice = Txt ("DiamondPackPrice", ui.BuyButtonDiamonds.transform);
 		ui.BackgroundName = Txt ("BackgroundName", storeMenu);
 		ui.BackgroundUnlockText = Txt ("BackgroundUnlockText", storeMenu);
 		ui.UnlockBackgroundAnimation = Ui ("UnlockBackground", storeMenu).AddComponent<Animator> ();
@@ -224,8 +224,8 @@ public static class Scenes
 		upgrade.BuyAnimator = ui.BuyButtonUpgrade.GetComponent<Animator> ();
 		ui.BuyButtonUpgradeDiamonds = Btn ("BuyUpgradeMoney", upgradeMenu, ui.BuyUpgrade);
 		ui.UpgradePlayButton = Btn ("UpgradePlay", upgradeMenu, upgrade.Play);
-		ui.UpgradePrice = Txt ("UpgradePrice", upgradeMenu);
-		ui.UpgradeDiamondPackPrice = Txt ("UpgradeDiamondPackPrice", upgradeMenu);
+		ui.UpgradePrice = Txt ("UpgradePrice", ui.BuyButtonUpgrade.transform);
+		ui.UpgradeDiamondPackPrice = Txt ("UpgradeDiamondPackPrice", ui.BuyButtonUpgradeDiamonds.transform);
 		upgrade.powerInfo = new[] { Txt ("DoubleDiamondsInfo", upgradeMenu, "DOUBLE DIAMONDS", false).gameObject, Ui ("IceInfo", upgradeMenu, false), Ui ("SheepInfo", upgradeMenu, false) };
 		upgrade.powerLevels = new[] { Mesh ("IceLevel", upgrade.powerInfo [1].transform), Mesh ("SheepLevel", upgrade.powerInfo [2].transform) };
 		upgrade.powerTexts = new[] { Mesh ("IceText", upgrade.powerInfo [1].transform), Mesh ("SheepText", upgrade.powerInfo [2].transform) };
@@ -273,7 +273,10 @@ public static class Scenes
 
 		ui.GameOverMenu = Ui ("GameOverMenu", canvas, false);
 		Transform gameOver = ui.GameOverMenu.transform;
-		Btn ("Retry", gameOver, ui.Retry);
+		Btn ("Retry", gameOver, () => {
+			ui.Retry ();
+			ui.GameOverMenu.SetActive (false);
+		});
 		Btn ("GameOverStore", gameOver, () => {
 			ui.OpenStoreGameOver ();
 			ui.ShowStoreScreen ();

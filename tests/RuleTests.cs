@@ -345,6 +345,33 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
+	public void PricesShowOnlyWithTheirButtons ()
+	{
+		Menu (() => {
+			Set ("IcePowerLevel", 3);
+			Set ("TotalDiamonds", 1000);
+		});
+		Click ("Upgrade");
+		for (int i = 0; i < 3; i++)
+			Click ("UpgradeRight");
+		Assert.False (Shown ("UpgradeDiamondPackPrice"));
+		Click ("BuyUpgrade");
+		Assert.Equal (4, Get ("IcePowerLevel"));
+		Assert.False (Shown ("UpgradePrice"));
+	}
+
+	[Fact]
+	public void RetryLeavesTheGameOverPanel ()
+	{
+		Menu ();
+		StartRound ();
+		Die (0);
+		StartRound ("Retry");
+		Assert.False (Shown ("GameOverMenu"));
+		Assert.False (Host.Click ("Home"));
+	}
+
+	[Fact]
 	public void EveryGameOverPastTwoMinutesShowsAnInterstitial ()
 	{
 		Menu (() => PlayerPrefs.SetFloat ("TimePlayed", 119.9f));
