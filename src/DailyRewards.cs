@@ -72,12 +72,12 @@ public class DailyRewards : MonoBehaviour
 				RewardStreak (now, 0);
 			} 
 			else {
-				// Only compares day numbers within or before the stored year, so a clock set
-				// backwards shows nothing.
-				if ((now.DayOfYear < currentDay) && (now.Year <= currentYear)) {
+				// A year before the stored one, or an earlier day in the stored year, is a clock
+				// set backwards and shows nothing.
+				if ((now.Year < currentYear) || ((now.DayOfYear < currentDay) && (now.Year == currentYear))) {
 					Debug.Log("Invalid date. Time travel not allowed!");
 				} 
-				else if (now.DayOfYear == currentDay) {
+				else if ((now.DayOfYear == currentDay) && (now.Year == currentYear)) {
 					Debug.Log("SAME DAY");
 					//DO NOTHING
 				}
@@ -93,13 +93,12 @@ public class DailyRewards : MonoBehaviour
 					} 
 					else {
 						#region Different year
-						// Across new year, yesterday's day number equals the stored one only when
-						// the last claim was on the final day of the previous year.
+						// Across new year, the streak goes on only from a claim on the final day of
+						// the previous year to 1 January.
 						var getPreviousDayOfYear = now.AddDays (-1).DayOfYear;
 
-						if ((getPreviousDayOfYear == currentDay) && now.Year == (currentYear + 1)) {
-							var getToday = now.AddDays (1);
-							RewardStreak (getToday, (currentRewardDay + 1));
+						if ((getPreviousDayOfYear == currentDay) && now.Year == (currentYear + 1) && now.DayOfYear == 1) {
+							RewardStreak (now, (currentRewardDay + 1));
 						} 
 						else {
 							RewardStreak (now, 0);

@@ -222,8 +222,9 @@ public class GameManager : MonoBehaviour
 		
 		UIController.Instance.UpdateMatchDiamonds (MatchDiamondsFeedBack + add_double);
 		countingMoney = true;
+		// The double payout still pending is paid with the bonus, as the text counts it.
+		StartCoroutine (StartDiamondFeedback (false, alreadyDouble ? teste : teste + add_double));
 		alreadyDouble = true;
-		StartCoroutine (StartDiamondFeedback (false, teste));
 		
 		// Values are rounded down to a multiple of 5 for analytics, for example 23 becomes 20.
 		var rounded_dia = MatchDiamonds - (MatchDiamonds % 5);

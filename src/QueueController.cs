@@ -431,6 +431,8 @@ public class QueueController : MonoBehaviour
     /// </summary>
     public void CleanQueue()
     {
+        // Ends the pending spawns of the round before, so none lands in the next round.
+        StopAllCoroutines();
         foreach (CharacterController c in Characters)
         {
             Destroy(c.gameObject);

@@ -247,8 +247,10 @@ public class SocialController : MonoBehaviour {
 			for (int i = 0; i < backgroundAchievements.Length; i++) {
 				//Loop through visible backgrounds until the index matches
 				if (backgroundAchievements [i] == achievement.id) {	
+					if (PlayerPrefs.GetInt ("BackgroundUnlocked" + i.ToString ()) <= 0) {
+						EventController.instance.LogEvent ("UnlockedBackground" + i.ToString (), 1);
+					}
 					PlayerPrefs.SetInt ("BackgroundUnlocked" + i.ToString (), 1);
-					EventController.instance.LogEvent ("UnlockedBackground" + i.ToString (), 1);
 				}
 			}
 		});

@@ -500,10 +500,10 @@ public class Store2Controller : MonoBehaviour
 		CancelInvoke();
         Analytics.instance.LogScreen("Gameplay");
 
-        // Hides the store preview sprite and re-enables the store button for use during play.
+        // Hides the store preview sprite and re-enables the upgrade button that EnterStore disabled.
         character.enabled = false;
-        UIController.Instance.StoreButton.interactable = true;
-        UIController.Instance.StoreButton.GetComponent<Image>().material = normalMaterial;
+        UIController.Instance.UpgradeButton.interactable = true;
+        UIController.Instance.UpgradeButton.GetComponent<Image>().material = normalMaterial;
 		UIController.Instance.StartGame();
 	}
 }

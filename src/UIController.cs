@@ -727,6 +727,9 @@ public class UIController : MonoBehaviour
         DojoGameOver.SetActive(false);
         IslandGameOver.SetActive(false);
         Store2Controller.instance.HidePowerInfo();
+        AllMoneyMenu.SetActive(true);
+        StoreButton.interactable = UpgradeButton.interactable = true;
+        StoreButton.GetComponent<Image>().material = UpgradeButton.GetComponent<Image>().material = normalMaterial;
 
         var sp = StoreController.instance.characterTopo.GetComponent<SpriteRenderer>();
         if (sp != null)

@@ -95,9 +95,9 @@ public abstract class GameTest : IDisposable
 		Assert.Equal (GameState.GameOver, Game.State);
 	}
 
-	protected static string Yesterday (int days = 1)
+	protected static string Yesterday (int days = 1, int years = 0)
 	{
-		DateTime day = DateTime.Now.AddDays (-days);
+		DateTime day = DateTime.Now.AddYears (-years).AddDays (-days);
 		Set ("CurrentDay", day.DayOfYear);
 		Set ("CurrentYear", day.Year);
 		return day.ToString ();

@@ -19,15 +19,18 @@ public class RuleTests : GameTest
 	}
 
 	[Theory]
-	[InlineData (1, 1, "Day 3")]
-	[InlineData (0, 1, null)]
-	[InlineData (2, 1, "Day 1")]
-	[InlineData (-1, 1, null)]
-	[InlineData (1, 4, "Day 1")]
-	public void DailyStreakGoesOnNextDayOnly (int daysAgo, int rewardDay, string shown)
+	[InlineData (1, 0, 1, "Day 3")]
+	[InlineData (0, 0, 1, null)]
+	[InlineData (2, 0, 1, "Day 1")]
+	[InlineData (-1, 0, 1, null)]
+	[InlineData (1, 0, 4, "Day 1")]
+	[InlineData (0, 1, 1, "Day 1")]
+	[InlineData (1, 1, 1, "Day 1")]
+	[InlineData (1, -1, 1, null)]
+	public void DailyStreakGoesOnNextDayOnly (int daysAgo, int yearsAgo, int rewardDay, string shown)
 	{
 		Menu (() => {
-			Yesterday (daysAgo);
+			Yesterday (daysAgo, yearsAgo);
 			Set ("CurrentRewardDay", rewardDay);
 		});
 		Assert.Equal (shown != null, Host.Find ("DailyRewards").GetComponent<CanvasGroup> ().alpha > 0);
@@ -139,6 +142,18 @@ public class RuleTests : GameTest
 		Assert.Equal (4, Get ("TotalDiamonds"));
 		Click ("BonusDiamonds");
 		Wait (3);
+		Assert.Equal (6, Get ("TotalDiamonds"));
+	}
+
+	[Fact]
+	public void BonusBeforeTheDoublePayoutStillPaysIt ()
+	{
+		Menu (() => Set ("DoubleDiamondsPower", 1));
+		StartRound ();
+		Die (20);
+		Click ("BonusDiamonds");
+		Wait (6);
+		Assert.Equal ("6", Ui.CoinsBonus.text);
 		Assert.Equal (6, Get ("TotalDiamonds"));
 	}
 
@@ -273,12 +288,16 @@ public class RuleTests : GameTest
 	public void CompletedAchievementsUnlockHereAtSignIn ()
 	{
 		Menu (() => {
+			Set ("MaxScore", 30);
 			Social.ReportProgress ("CgkIp-mG4tsGEAIQHQ", 100, ok => { });
 			Social.ReportProgress ("CgkIp-mG4tsGEAIQCA", 100, ok => { });
 		});
 		Wait (0.5f);
 		Assert.Equal (1, Get ("Character11"));
 		Assert.Equal (1, Get ("BackgroundUnlocked3"));
+		Assert.Contains ("EVENT_ID_UNLOCKED_BACKGROUND_3: 1", Log);
+		Assert.DoesNotContain ("EVENT_ID_UNLOCKED_BACKGROUND_3: 2", Log);
+		Assert.DoesNotContain ("EVENT_ID_UNLOCKED_BACKGROUND_1: 2", Log);
 	}
 
 	[Fact]
@@ -342,6 +361,36 @@ public class RuleTests : GameTest
 		Ui.BuyUpgrade ();
 		Assert.Equal (1, Get ("IcePowerLevel"));
 		Assert.Equal (150, Get ("TotalDiamonds"));
+	}
+
+	[Fact]
+	public void MenuButtonsAndBalanceComeBackAfterStoresAndAPausedRound ()
+	{
+		Menu ();
+		Click ("Store");
+		Host.Back ();
+		Click ("Upgrade");
+		Host.Back ();
+		StartRound ();
+		Host.Back ();
+		Host.Back ();
+		Assert.Equal (GameState.Menu, Game.State);
+		Assert.Contains ("Store: Normal, button\n", Host.Look ());
+		Assert.Contains ("Upgrade: Normal, button\n", Host.Look ());
+		Assert.True (Shown ("Diamonds"));
+	}
+
+	[Fact]
+	public void AQuickReplayLoadsOnlyItsOwnQueue ()
+	{
+		Menu ();
+		Click ("Play");
+		Wait (0.3f);
+		Host.Back ();
+		Host.Back ();
+		StartRound ();
+		Wait (2);
+		Assert.Equal (5, Queue.Characters.Count);
 	}
 
 	[Fact]

@@ -244,6 +244,14 @@ namespace UnityEngine
 			routines.Remove (r);
 		}
 
+		internal static void StopCoroutines (MonoBehaviour owner)
+		{
+			foreach (Coroutine r in routines.FindAll (r => ReferenceEquals (r.owner, owner))) {
+				r.owner = null;
+				routines.Remove (r);
+			}
+		}
+
 		internal static void Invoke (MonoBehaviour owner, string methodName, float time)
 		{
 			invokes.Add ((owner, methodName, Time.time + time));

@@ -17,6 +17,11 @@ namespace UnityEngine
 			return StartCoroutine ((IEnumerator)Engine.Call (this, Engine.Method (GetType (), methodName)));
 		}
 
+		public void StopAllCoroutines ()
+		{
+			Engine.StopCoroutines (this);
+		}
+
 		/// <summary>
 		/// Calls the method by name after the given seconds of scaled time.
 		/// </summary>
