@@ -244,12 +244,14 @@ namespace UnityEngine
 			routines.Remove (r);
 		}
 
+		/// <summary>
+		/// The owner's coroutines lose it, so Alive drops them before they run again.
+		/// </summary>
 		internal static void StopCoroutines (MonoBehaviour owner)
 		{
-			foreach (Coroutine r in routines.FindAll (r => ReferenceEquals (r.owner, owner))) {
-				r.owner = null;
-				routines.Remove (r);
-			}
+			foreach (Coroutine r in routines)
+				if (ReferenceEquals (r.owner, owner))
+					r.owner = null;
 		}
 
 		internal static void Invoke (MonoBehaviour owner, string methodName, float time)
