@@ -25,6 +25,12 @@ public class AdsController : MonoBehaviour
 	{	
 		if(!instance)
 			instance = this;
+		else
+		{
+			// A copy from a scene loaded again leaves, so the kept one stays the only one.
+			Destroy(gameObject);
+			return;
+		}
 
 		DontDestroyOnLoad(gameObject);
 

@@ -66,9 +66,9 @@ public class DailyRewards : MonoBehaviour
 			RewardStreak (now, 0);
 		} 
 		else {
-			// After the last day (index 4) has been claimed, the next visit wraps the streak back
-			// to day 0.
-			if (currentRewardDay >= (numRewards - 1)) {
+			// After the last day (index 4) has been claimed, the next visit on a later day wraps
+			// the streak back to day 0.
+			if (currentRewardDay >= (numRewards - 1) && ((now.Year > currentYear) || ((now.DayOfYear > currentDay) && (now.Year == currentYear)))) {
 				RewardStreak (now, 0);
 			} 
 			else {

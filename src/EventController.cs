@@ -13,6 +13,12 @@ public class EventController : MonoBehaviour
 	{	
 		if(!instance)
 			instance = this;
+		else
+		{
+			// A copy from a scene loaded again leaves, so the kept one stays the only one.
+			Destroy(gameObject);
+			return;
+		}
 
 		DontDestroyOnLoad(gameObject);
 

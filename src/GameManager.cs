@@ -400,7 +400,8 @@ public class GameManager : MonoBehaviour
 			PlayerPrefs.SetInt ("TotalDiamonds", n);
 			AudioManager.instance.PlaySoundEffect (SoundEffects.BonusDiamonds);
 
-			if (MatchDiamonds > 0) {
+			// Goes on while diamonds are left, or once more to start a pending double payout.
+			if (matchDiamondsFeedback > 0 || (PlayerPrefs.GetInt ("DoubleDiamondsPower") > 0 && !alreadyDouble)) {
 				StartCoroutine (DiamondFeedBack (discontar, matchDiamondsFeedback));
 			} 
 			else {

@@ -133,10 +133,14 @@ public class SocialController : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// Only the first instance becomes the shared one; a later copy keeps running its own Start
-		// but is never reached through instance.
+		// Only the first instance becomes the shared one; a later copy from a scene loaded again
+		// leaves before it signs in again.
 		if (!instance) {
 			instance = this;
+		}
+		else {
+			Destroy (gameObject);
+			return;
 		}
 		leaderboardId = leaderboardIdAndroid;
 		StartGooglePlayGames ();

@@ -420,7 +420,7 @@ public class Store2Controller : MonoBehaviour
         UIController.Instance.BuyButtonUpgradeDiamonds.gameObject.SetActive(true);
         character.material = normalMaterial;
 
-        UIController.Instance.BuyButtonUpgrade.gameObject.SetActive(true);
+        UIController.Instance.BuyButtonUpgrade.gameObject.SetActive(false);
     }
 
 	public void BuyCharacter()
