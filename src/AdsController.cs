@@ -50,7 +50,8 @@ public class AdsController : MonoBehaviour
 			}
 			
 			// The retry path rewards a revive through HandleShowRetryResult; the other path
-			// doubles diamonds. If not ready, nothing is shown and no callback runs.
+			// doubles diamonds. If not ready, nothing is shown; a retry then counts as a failed
+			// video, while the other path gets no callback.
 			if (Advertisement.IsReady(unityAdsZoneIdRewarded))
 			{
 				ShowOptions options = new ShowOptions();
@@ -61,6 +62,7 @@ public class AdsController : MonoBehaviour
 			else 
 			{
 				Debug.Log("UnityAds rewarded zone not ready");
+				HandleShowRetryResult(ShowResult.Failed);
 			}
 			return;
 		}
@@ -125,6 +127,13 @@ public class AdsController : MonoBehaviour
 		case ShowResult.Failed:
 			Debug.LogError("Video failed to show.");
 			break;
+		}
+
+		// Without a finished video the countdown goes on, with its tick, so Skip can end the run.
+		if (result != ShowResult.Finished)
+		{
+			GameManager.Instance.State = GameState.Countdown;
+			UIController.Instance.ShowCountdownUnpause(false);
 		}
 	}
 

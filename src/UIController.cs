@@ -463,9 +463,9 @@ public class UIController : MonoBehaviour
         int score = GameManager.Instance.Score - (GameManager.Instance.Score % 5);
         Analytics.instance.LogEvent("Ads", "Continue", score.ToString(), 1);
         AdsController.instance.ShowUnityAds(true);
-        // This silences the countdown tick sound while the ad plays. ShowCountdownUnpause clears
-        // the flag again.
-        stopCountdown = true;
+        // This silences the countdown tick sound while the ad plays; an ad that was not ready has
+        // already put the countdown back. ShowCountdownUnpause clears the flag again.
+        stopCountdown = GameManager.Instance.State == GameState.WatchingVideo;
         AudioManager.instance.PlaySoundEffectString("ButtonPress");
     }
 

@@ -83,6 +83,28 @@ public class RuleTests : GameTest
 	}
 
 	[Fact]
+	public void ASkippedOrMissingContinueVideoLeavesTheCountdownRunning ()
+	{
+		Menu ();
+		StartRound ();
+		Lose ();
+		Advertisement.NextResult = ShowResult.Skipped;
+		Click ("Continue");
+		AudioSource tick = Host.Find ("Countdown").GetComponent<AudioSource> ();
+		tick.Stop ();
+		Wait (1.1f);
+		Assert.Equal (GameState.Countdown, Game.State);
+		Assert.True (tick.isPlaying);
+		Advertisement.Ready = false;
+		Click ("Continue");
+		tick.Stop ();
+		Wait (1.1f);
+		Assert.True (tick.isPlaying);
+		Click ("Skip");
+		Assert.Equal (GameState.GameOver, Game.State);
+	}
+
+	[Fact]
 	public void PayToContinueNeedsTheDiamondsAndComesOnce ()
 	{
 		Menu (() => Set ("TotalDiamonds", 40));
